@@ -286,7 +286,7 @@ public class Adunion4Unity
 		int wid = 160;
 		bool isAnim = false;
 		#endregion
-		ShowVideoIcon("add2000MoneyIcon", "18", posix, posiy, len, wid, isAnim);
+		ShowVideoIcon("add1000MoneyIcon", "18", posix, posiy, len, wid, isAnim);
 	}
 	public void showAdd2000MoneyIcon() {
 		#region  v2.4 setting some ui icons relevantly

@@ -183,11 +183,28 @@ namespace UnityEngine
 		}
 	}
 
+	// A Java object: an AndroidJavaObject passed as an argument arrives as the object it wraps,
+	// and an object answered as an AndroidJavaObject comes wrapped.
 	public class AndroidJavaObject : IDisposable
 	{
+		internal readonly object obj;
+		internal readonly Type type;
+
+		internal AndroidJavaObject(object obj, Type type)
+		{
+			this.obj = obj;
+			this.type = type;
+		}
+
 		public T Call<T>(string methodName, params object[] args)
 		{
-			throw new NotImplementedException();
+			args = Array.ConvertAll(args, a => a is AndroidJavaObject ? ((AndroidJavaObject)a).obj : a);
+			return Wrap<T>(PlayerLoop.Find(type, methodName, args).Invoke(obj, args));
+		}
+
+		internal static T Wrap<T>(object value)
+		{
+			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(value, value.GetType()) : (T)value;
 		}
 
 		public void Dispose()
@@ -195,24 +212,26 @@ namespace UnityEngine
 		}
 	}
 
+	// A Java class, found by its name among the classes of the Android side (stubs/Android.cs).
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className)
+		public AndroidJavaClass(string className) : base(null, typeof(AndroidJavaClass).Assembly.GetType(className, true))
 		{
 		}
 
 		public void CallStatic(string methodName, params object[] args)
 		{
+			Call<object>(methodName, args);
 		}
 
 		public T CallStatic<T>(string methodName, params object[] args)
 		{
-			throw new NotImplementedException();
+			return Call<T>(methodName, args);
 		}
 
 		public T GetStatic<T>(string fieldName)
 		{
-			throw new NotImplementedException();
+			return Wrap<T>(type.GetField(fieldName).GetValue(null));
 		}
 	}
 
@@ -221,7 +240,7 @@ namespace UnityEngine
 	{
 		// messages for the next frame: object name, method name, text
 		internal static readonly List<string[]> messages = new List<string[]>();
-		private static readonly Dictionary<IEnumerator, float> waiting = new Dictionary<IEnumerator, float>();
+		private static readonly List<KeyValuePair<IEnumerator, float>> waiting = new List<KeyValuePair<IEnumerator, float>>();
 
 		public static void Frame(float seconds)
 		{
@@ -239,11 +258,10 @@ namespace UnityEngine
 				if (go.active)
 					foreach (MonoBehaviour behaviour in go.GetComponents<MonoBehaviour>())
 						Send(behaviour, "Update");
-			foreach (IEnumerator routine in waiting.Where(w => w.Value <= Time.realtimeSinceStartup).Select(w => w.Key).ToArray())
-			{
-				waiting.Remove(routine);
-				Run(routine);
-			}
+			List<KeyValuePair<IEnumerator, float>> due = waiting.FindAll(w => w.Value <= Time.realtimeSinceStartup);
+			waiting.RemoveAll(due.Contains);
+			foreach (KeyValuePair<IEnumerator, float> routine in due)
+				Run(routine.Key);
 			Input.touches.Clear();
 		}
 
@@ -253,7 +271,7 @@ namespace UnityEngine
 			if (routine.MoveNext())
 			{
 				WaitForSeconds wait = routine.Current as WaitForSeconds;
-				waiting[routine] = Time.realtimeSinceStartup + (wait == null ? 0 : wait.seconds);
+				waiting.Add(new KeyValuePair<IEnumerator, float>(routine, Time.realtimeSinceStartup + (wait == null ? 0 : wait.seconds)));
 			}
 		}
 
