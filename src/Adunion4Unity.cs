@@ -4,7 +4,7 @@ using System;
 public class Adunion4Unity
 
 {
-	private readonly string AdndroidAdPackageName = "com.sdkcalterel.UnityCalteRelOnline";  //for ad
+	private readonly string AndroidAdClassName = "com.sdkcalterel.UnityCalteRelOnline";  //for ad
 	private readonly string UnityPlayerName = "com.unity3d.player.UnityPlayer";
 	private readonly string AndroidPayClassName = "paycom.paynovnew.PayCalteRelOnline";	//for pay
 
@@ -35,7 +35,7 @@ public class Adunion4Unity
 	{
 		if (null == mAndroidAdClass)
 		{
-			mAndroidAdClass = new AndroidJavaClass(AdndroidAdPackageName);
+			mAndroidAdClass = new AndroidJavaClass(AndroidAdClassName);
 		}
 
 		if (null == mAndroidPayClass)
