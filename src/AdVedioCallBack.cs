@@ -146,22 +146,22 @@ public class AdVedioCallBack : MonoBehaviour
 	
 	private void addItemCallback()
 	{
-        int ra = 0;
+        int itemIndex = 0;
         string appMsg = "\nUpgrade rank and get more species of items";
         if (Game.Instance.PlayerPersistentInfo.rank >= 4)
         {
-            ra = UnityEngine.Random.Range(0, 4);
+            itemIndex = UnityEngine.Random.Range(0, 4);
             appMsg = "";
         }
         else if (Game.Instance.PlayerPersistentInfo.rank == 3)
         {
-            ra = UnityEngine.Random.Range(0, 3);
+            itemIndex = UnityEngine.Random.Range(0, 3);
         }
         else if (Game.Instance.PlayerPersistentInfo.rank == 2)
         {
-            ra = UnityEngine.Random.Range(0, 2);
+            itemIndex = UnityEngine.Random.Range(0, 2);
         }
-		switch(ra)
+		switch(itemIndex)
 		{
             case 0:
                 Adunion4Unity.Instance.Toast("You got 5 Bandages from video" + appMsg);
@@ -193,7 +193,7 @@ public class AdVedioCallBack : MonoBehaviour
 	private void NewFreeGunCallback()
 	{
 		int m4 = PlayerPrefs.GetInt ("coltM4", 3);
-		int corss = PlayerPrefs.GetInt ("crossbow", 5);
+		int crossbow = PlayerPrefs.GetInt ("crossbow", 5);
 		if (m4 > 1) {
 			PlayerPrefs.SetInt ("coltM4", m4 - 1);
 			Adunion4Unity.Instance.Toast ("Left:" + (m4-1).ToString() + " to unlock!");
@@ -205,12 +205,12 @@ public class AdVedioCallBack : MonoBehaviour
 			Game.Instance.PlayerPersistentInfo.Save();
 			GuiShopMenu.Instance.videoCallbackUIRefresh ();
 			Adunion4Unity.Instance.ShowNewFreeGunIcon ();
-		}else if (corss > 1) {
-			PlayerPrefs.SetInt ("crossbow", corss - 1);
-			Adunion4Unity.Instance.Toast ("Left:" +(corss-1).ToString() + " to unlock!");
+		}else if (crossbow > 1) {
+			PlayerPrefs.SetInt ("crossbow", crossbow - 1);
+			Adunion4Unity.Instance.Toast ("Left:" +(crossbow-1).ToString() + " to unlock!");
 			Adunion4Unity.Instance.ShowNewFreeGunIcon ();
-		} else if (corss == 1) {
-			PlayerPrefs.SetInt ("crossbow", corss - 1);
+		} else if (crossbow == 1) {
+			PlayerPrefs.SetInt ("crossbow", crossbow - 1);
 			Adunion4Unity.Instance.Toast ("Congratulations! CROSSBOW Unlocked!");
 			Game.Instance.PlayerPersistentInfo.InventoryAddWeapon(E_WeaponID.Weapon_Bow, E_UpgradeLevel.Upgrade_1);
 			Game.Instance.PlayerPersistentInfo.Save();
