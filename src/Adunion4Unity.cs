@@ -318,13 +318,10 @@ public class Adunion4Unity
 		int m4 = PlayerPrefs.GetInt("coltM4", 3);
 		int crossbow = PlayerPrefs.GetInt("crossbow", 5);
 
-		string im;
 		if (m4 > 0) {
-			im = "M4_icon" + m4.ToString ();
-			ShowVideoIcon(im);
+			ShowVideoIcon("M4_icon" + m4.ToString ());
 		} else if (crossbow > 0) {
-			im = "cross_icon" + crossbow.ToString ();
-			ShowVideoIcon(im);
+			ShowVideoIcon("cross_icon" + crossbow.ToString ());
 		} else
 			if (isShowVideoIcon) {
 				HiddenVideoIcon();
