@@ -208,7 +208,7 @@ public class Adunion4Unity
 	public void ShowVideoIcon(string imgName)
 	{
 		if(imgName.Contains("M4_icon")||imgName.Contains("cross_icon")){
-			ShowVideoIcon(imgName, "19", 99, 77, 273, 158, false);
+			ShowVideoIcon(imgName, "19", shopIconX, shopIconY, 273, 158, false);
 		}
 	}
 
